@@ -49,7 +49,8 @@ namespace UnityEngine
 		{
 			foreach (GameObject o in scene.ToArray ()) {
 				foreach (Component c in o.components.ToArray ()) {
-					if (o.live && started.Contains (c)) {
+					// An object destroyed earlier in the pass has left the scene.
+					if (scene.Contains (o) && started.Contains (c)) {
 						call (c, method);
 					}
 				}
@@ -96,7 +97,6 @@ namespace UnityEngine
 		public static void Destroy (Object obj)
 		{
 			if (obj is GameObject o) {
-				o.live = false;
 				Engine.scene.Remove (o);
 			}
 		}
@@ -106,7 +106,6 @@ namespace UnityEngine
 	{
 		public string tag = "Untagged";
 		public Transform transform;
-		internal bool live;
 		internal List<Component> components = new List<Component> ();
 
 		/// <summary>A new object in the scene; with prefab set, an asset that stays outside it.</summary>
@@ -115,7 +114,6 @@ namespace UnityEngine
 			this.name = name;
 			transform = AddComponent<Transform> ();
 			if (!prefab) {
-				live = true;
 				Engine.scene.Add (this);
 			}
 		}
