@@ -66,9 +66,9 @@ public class Spinner : MonoBehaviour
 				spinMode = State.SLOWING;			
 		}
         
-		// Clicks when the angle within the quarter turn drops by more than 45. For example, 88
-		// becoming 92 gives 88 minus 2, which is 86.
-		if ((lastYRot%90-rot%90)>45) {
+		// Clicks when the angle within the quarter turn jumps by more than 45, that is when a 90 degree
+		// mark is passed either way. For example, 92 becoming 86 gives 2 minus 86, which is -84.
+		if (Mathf.Abs(lastYRot%90-rot%90)>45) {
 			AudioSource.PlayClipAtPoint(click, Camera.main.transform.position);
 		}
         lastYRot=rot;

@@ -11,6 +11,11 @@ public class SpinnerTests
 		Spinner spinner = Program.buildSpinner ();
 		Engine.step ();
 		Assert.Equal (354, spinner.transform.eulerAngles.y);
+		// Turning down past the 270 mark clicks.
+		for (int i = 0; i < 15; i++) {
+			Engine.step ();
+		}
+		Assert.Contains (AudioSource.played, clip => clip.name == "click");
 		float angle = 0, turn = 0;
 		for (int i = 0; (i < 3000) && (spinner.CurrentCritter == Spinner.Critter.NONE); i++) {
 			angle = spinner.transform.eulerAngles.y;
