@@ -84,7 +84,7 @@ public class MainWasp : MonoBehaviour
 				ObjectPool objectPoolScript=(ObjectPool) objectPool.GetComponent(typeof(ObjectPool));
 				objectPoolScript.birdPrefab=birdPrefab;
 				
-				GameObject instanceObjectPool = Instantiate(objectPool) as GameObject;
+				Instantiate(objectPool);
 				
 				highscoreObject=null;
 				gameOverObject = null;
