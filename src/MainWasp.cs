@@ -306,9 +306,9 @@ public class MainWasp : MonoBehaviour
 				if (gameIsOver) {
 						// After the end the offset keeps falling, which spreads the pipes apart.
 						pipeYOffset -= 0.03f;
-						MainGui adi = (MainGui) GameObject.Find("MainScript").GetComponent(typeof(MainGui));
-						adi.RenderGui=true;
-						adi.ShowInterstitial=true;
+						MainGui mainGui = (MainGui) GameObject.Find("MainScript").GetComponent(typeof(MainGui));
+						mainGui.RenderGui=true;
+						mainGui.ShowInterstitial=true;
 						// The game-over text and a 5 second timer are set up once, and the stored
 						// best is reread here.
 						if (gameOverObject==null) {
@@ -337,7 +337,7 @@ public class MainWasp : MonoBehaviour
 								// Posting happens at most once per game and only when signed in to
 								// Facebook.
 								if (!(highScorePosted)&&(FB.IsLoggedIn)) {
-									adi.ShareFB=true;
+									mainGui.ShareFB=true;
 										Highscore.postScore(Globals.name,Globals.id, score, 0, 0);
 										highScorePosted=true;
 										gameoverTimer=Time.time+1160;
